@@ -51,6 +51,7 @@ public class UpdateScore : MonoBehaviour {
 		if (PlayerPrefs.GetInt ("pack3_open", 0) == 0) {
 			GameObject.Find ("GameController").GetComponent<CompleteProject.Purchaser> ().BuyPack3 ();
 		} else {
+			PlayerPrefs.SetInt ("pack_number", 3);
 			GameObject.Find ("GameController").GetComponent<GameController> ().windows [2].SetActive (true);
 			GameObject.Find ("GameController").GetComponent<GameController> ().windows [3].SetActive (false);
 		}

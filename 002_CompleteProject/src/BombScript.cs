@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BombScript : MonoBehaviour
+{
+    // While set, the level timer stands still.
+    public static bool BombPause;
+}

@@ -386,8 +386,8 @@ namespace UnityEngine
             foreach (var go in doomed.ToList())
             {
                 Activation(go, false);
-                go.transform.SetParent(null);
                 foreach (var t in go.transform.GetComponentsInChildren<Transform>(true)) { t.gameObject.destroyed = true; objects.Remove(t.gameObject); }
+                go.transform.SetParent(null);
             }
             doomed.Clear();
         }

@@ -124,9 +124,9 @@ public class JobTests
         Assert.Equal(1, Play.Pref("start_level_flag"));
         var gear = GameObject.Find("Gear").GetComponent<UITweener>();
         Play.Solve();
-        var lamps = Level.level_list[2].GetComponent<CellGetChild>().light_img;
-        Assert.Equal(new[] { true, true, false, false, false, false }, lamps.Select(l => l.activeSelf));
-        Assert.Equal(4f, lamps[0].GetComponent<TweenColor>().duration);
+        var lamps = GameObject.Find("Cell2").transform.GetComponentsInChildren<TweenColor>(true);
+        Assert.Equal(new[] { true, true, false, false, false, false }, lamps.Select(l => l.gameObject.activeSelf));
+        Assert.Equal(4f, lamps[0].duration);
         Assert.Equal(0.4f, gear.duration, 3);
         Assert.Equal(1f, GameObject.Find("Glow").GetComponent<UITweener>().duration);
         Assert.Equal(0.5f, GameObject.Find("Steam").GetComponent<UITweener>().duration, 3);

@@ -381,8 +381,8 @@ namespace UnityEngine
             foreach (var b in Live().ToList())
                 if (b.on && b.started) Call(b, "Update");
             foreach (var r in routines.ToList())
-                if (r.owner.gameObject.activeInHierarchy && time >= r.wake) Resume(r);
-                else if (!r.owner.gameObject.activeInHierarchy) routines.Remove(r);
+                if (!r.owner.gameObject.activeInHierarchy) routines.Remove(r);
+                else if (time >= r.wake) Resume(r);
             foreach (var go in doomed.ToList())
             {
                 Activation(go, false);

@@ -122,9 +122,10 @@ public class Level : MonoBehaviour
     private static bool IsSolved(CellManager.CellInfo c)
     {
         int rotate = level_list[c.cell_ID].GetComponent<CellGetChild>().rotateState;
+        int[] tubes = { c.green, c.red, c.blue };
         for (int side = 0; side < 6; side++)
         {
-            foreach (int tube in new[] { c.green, c.red, c.blue })
+            foreach (int tube in tubes)
             {
                 if (joints[tube, (side + rotate) % 6] != joints[tube, (side + c.solved_rotation) % 6]) return false;
             }

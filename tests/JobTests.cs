@@ -107,6 +107,8 @@ public class JobTests
         Assert.Equal(1, Play.Pref("open_levels"));
         Assert.True(Play.Enabled("20") && Cell("20").next_img.activeSelf);
         Assert.True(Cell("3").done_img.activeSelf && !Cell("4").done_img.activeSelf);
+        Play.Run("close MapWnd", "open MapWnd");
+        Assert.True(Play.Enabled("20"));
         Play.Run("click ToggleOpenLevels");
         Assert.Equal(0, Play.Pref("open_levels"));
         Assert.False(Play.Enabled("20"));

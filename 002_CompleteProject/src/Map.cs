@@ -17,7 +17,6 @@ public class Map : MonoBehaviour
 		controller.TotalLevels ();
 		ResizeContainer ();
 		InstCell ();
-		PlayerPrefs.SetInt ("open_levels", 0);
 		if (PlayerPrefs.GetInt ("open_levels") == 0) {
 			ShowProgress ();
 		} else {

@@ -13,7 +13,7 @@ public class SetGoogleAnalytics : MonoBehaviour {
 	public void SendWinLevel()
     {
 		string level_name = string.Empty;
-		int pack = PlayerPrefs.GetInt ("pack_number");
+		int pack = PlayerPrefs.GetInt ("pack_number", 1);
 		switch (pack) {
 		case 1:
 			level_name = PlayerPrefs.GetInt ("win_level").ToString();

@@ -97,7 +97,7 @@ public class Map : MonoBehaviour
 		curPos = new Vector2 (-385f, parentCell.gameObject.GetComponent<UIWidget> ().height / 2 - 163);
 		MapCells = new GameObject[CellManager.countOfLevels];
 		for (int i = 1; i <= CellManager.countOfLevels; i++) {
-			var newMapCell = Instantiate (mapCell) as GameObject;
+			var newMapCell = Instantiate (mapCell);
 			newMapCell.transform.SetParent (parentCell);
 			newMapCell.name = i.ToString ();
 			newMapCell.transform.localPosition = curPos; 

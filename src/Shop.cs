@@ -74,7 +74,7 @@ public class Shop : MonoBehaviour {
 
 	public void Prompt55()
 	{
-		GameObject.Find ("GameController").GetComponent<CompleteProject.Purchaser> ().BuyPrompt55 ();
+		GameObject.Find ("GameController").GetComponent<CompleteProject.Purchaser> ().BuyPrompt65 ();
 	}
 		
 	public void PromptUnlim()

@@ -149,7 +149,7 @@ namespace CompleteProject
 		}
 
 		//Покупка consumable продукта, увеличивающего количество намеков на 65
-		public void BuyPrompt55()
+		public void BuyPrompt65()
 		{
 		    BuyProductID (kProductIDPrompt65);
 		}
